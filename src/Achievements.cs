@@ -1,0 +1,10 @@
+using UnityEngine;
+using GooglePlayGames;
+
+public class Achievements : MonoBehaviour
+{
+    void Execute()
+    {
+        PlayGamesPlatform.Instance.ShowAchievementsUI();         
+    }
+}

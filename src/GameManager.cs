@@ -130,6 +130,7 @@ public class GameManager : MonoBehaviour {
         clockArrow = GameObject.Find("Clock-Arrow").GetComponent<Transform>();
 		
 		transPlatform = GameObject.Find("Platform").GetComponent<Transform>();
+		platformSizeOriginal = transPlatform.localScale.x;
 
 		mrNot = GameObject.Find("Game Over Not").GetComponent<MeshRenderer>();
 		srContinue = GameObject.Find("Game Over Continue").GetComponent<SpriteRenderer>();
@@ -156,6 +157,11 @@ public class GameManager : MonoBehaviour {
 		Slot.srShapeNext.color = Color.yellow;
 		slot1.srShape.color = Color.green;
 		slot2.srShape.color = Color.cyan;
+		
+		// A rectangle may have left a slot at half scale.
+		Slot.srShapeNext.transform.localScale = new Vector3(0.30F, 0.30F, 1F);
+		slot1.srShape.transform.localScale = new Vector3(0.30F, 0.30F, 1F);
+		slot2.srShape.transform.localScale = new Vector3(0.30F, 0.30F, 1F);
 		
 		// selectedSize codes: 1 is 0.5", 2 is 0.75" and 3 is 1.0". These match Slot.SelectSlot.
 		if (selectedSlot == 0) {
@@ -223,8 +229,9 @@ public class GameManager : MonoBehaviour {
 		tmpTotal.text = "" + total;
 		tmpGoal.text  = "Goal: " + initialGoal;
 		
-		platformSizeOriginal = transPlatform.localScale.x;
 		platformSize = platformSizeOriginal;
+		transPlatform.localScale = new Vector3(platformSize, 1.5F, 1F);
+		Spawner.sizeMultiplier = Spawner.multiplier1;
 		
 		// y -25 parks the clock off screen. StartTimer moves it to -4.3.
 		transClock.localPosition = new Vector3(0F, -25F, -2F);

@@ -143,8 +143,10 @@ public class JobTests : GameTest
 		Do("press 1 1");
 		Assert.Null(GameScene.pressed);
 		Assert.Equal("10", Text("Total"));
+		Do("wait 2");
+		Assert.InRange(GameObject.Find("Clock-Arrow").transform.localRotation.eulerAngles.z, 175F, 195F);
 
-		Do("wait 4.1");
+		Do("wait 2.1");
 		Assert.Equal("1", Text("Score"));
 		Assert.Equal("Goal: 11", Text("Goal"));
 		Assert.Equal("Best: 1", Text("Best"));

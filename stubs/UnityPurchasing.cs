@@ -10,7 +10,7 @@ namespace UnityEngine.Purchasing
 	public enum ProductType { NonConsumable }
 	public enum PurchaseProcessingResult { Complete }
 	public enum PurchaseFailureReason { PaymentDeclined }
-	public enum InitializationFailureReason { PurchasingUnavailable }
+	public enum InitializationFailureReason { }
 
 	public interface IStoreListener
 	{

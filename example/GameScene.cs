@@ -166,15 +166,14 @@ public static class GameScene
 		string[] words = line.Trim().Split(' ', 2);
 		string argument = words.Length > 1 ? words[1].Trim() : "";
 		string[] numbers = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		GameObject spawner = GameObject.Find("Spawner");
 		if (words[0] == "click" && argument != "") {
 			Click(argument);
-		} else if (words[0] == "press" && numbers.Length == 2 && Number(numbers[0]) != null && Number(numbers[1]) != null) {
-			Input.mousePosition = new Vector3(Number(numbers[0]).Value, Number(numbers[1]).Value, 0F);
-			spawner.SendMessage("OnMouseDown");
+		} else if (words[0] == "press" && numbers.Length == 2 && Number(numbers[0]) is float x && Number(numbers[1]) is float y) {
+			Input.mousePosition = new Vector3(x, y, 0F);
+			GameObject.Find("Spawner").SendMessage("OnMouseDown");
 			pressed = HeldPiece();
 		} else if (words[0] == "release" && argument == "") {
-			spawner.SendMessage("OnMouseUp");
+			GameObject.Find("Spawner").SendMessage("OnMouseUp");
 			dropped = pressed ?? dropped;
 			pressed = null;
 		} else if ((words[0] == "fall" || words[0] == "hit") && argument == "") {
@@ -186,8 +185,8 @@ public static class GameScene
 			} else {
 				dropped.SendMessage("OnCollisionEnter2D", new Collision2D());
 			}
-		} else if (words[0] == "wait" && Number(argument) >= 0F) {
-			for (int frames = (int)Math.Round(Number(argument).Value * 60F); frames > 0; frames--) {
+		} else if (words[0] == "wait" && Number(argument) is float seconds && seconds >= 0F) {
+			for (int frames = (int)Math.Round(seconds * 60F); frames > 0; frames--) {
 				Engine.Step(1F / 60F);
 			}
 		} else if (words[0] == "look" && argument != "") {

@@ -43,6 +43,9 @@ public class AdManager : MonoBehaviour {
 		adInterstitial.LoadAd(request);
 		adVideo.LoadAd(request, videoID);
 		
+		// Retry calls this every game, so the handlers are removed first to be added only once.
+		adVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
+		adVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
 		adVideo.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
         adVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
 		

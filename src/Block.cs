@@ -23,7 +23,8 @@ public class Block : MonoBehaviour {
 		hit4Sound = GameObject.Find("Hit-4 Sound").GetComponent<AudioSource>();
 	}
 	
-	void Start () {
+	// OnEnable, not Start, so that a pooled block taken again starts with a fresh count.
+	void OnEnable () {
 		hitCount = 0;
 		playable = true;
 	}

@@ -82,32 +82,32 @@ public class Block : MonoBehaviour {
 			
 			// This reports the saved best, not the current score, and grants only the highest
 			// threshold reached.
-			int score = PlayerPrefs.GetInt("best");
+			int best = PlayerPrefs.GetInt("best");
 			
-			Social.ReportScore(score, "YOUR_LEADERBOARD_ID", (bool success) => {
+			Social.ReportScore(best, "YOUR_LEADERBOARD_ID", (bool success) => {
         	});
 			
-			if (score >= 50) {
+			if (best >= 50) {
 			
 				Social.ReportProgress("YOUR_ACHIEVEMENT_ID_50", 100.0f, (bool success) => {
         		});
 				
-			} else if (score >= 40) {
+			} else if (best >= 40) {
 			
 				Social.ReportProgress("YOUR_ACHIEVEMENT_ID_40", 100.0f, (bool success) => {
         		});
 				
-			} else if (score >= 30) {
+			} else if (best >= 30) {
 				
 				Social.ReportProgress("YOUR_ACHIEVEMENT_ID_30", 100.0f, (bool success) => {
         		});
 				
-			} else if (score >= 20) {
+			} else if (best >= 20) {
 				
 				Social.ReportProgress("YOUR_ACHIEVEMENT_ID_20", 100.0f, (bool success) => {
         		});
 				
-			} else if (score >= 10) {
+			} else if (best >= 10) {
 			
 				Social.ReportProgress("YOUR_ACHIEVEMENT_ID_10", 100.0f, (bool success) => {
         		});

@@ -84,7 +84,7 @@ public abstract class GameTest
 	protected string[] Ads => Lines.Where(line => line.Contains(" shown: ")).ToArray();
 }
 
-public class JobTests : GameTest
+public class GameplayTests : GameTest
 {
 	[Fact]
 	public void LaunchShowsTheSavedBestAndPlayMovesTheCamera () {
